@@ -52,4 +52,44 @@ public class SC2ReplayTests
         Assert.Equal("Parsed replay.details.<br />Parsed replay.attributes.events.<br />Parsed replay.initData.<br />"
             + "Error reading the replay.message.events file<br />Parsed replay.game.events.<br />", output.ToString());
     }
+
+    [Fact]
+    public void ReadsPlayersSettingsRealmAndChat()
+    {
+        var replay = Read("sample");
+        Assert.Equal("Desert Oasis 1284582600", $"{replay.getMapName()} {replay.getCtime()}");
+        Assert.Equal("1:Alice False 1 1|2:Bob False 2 2|3:Carol True 0 3", Show(replay.getPlayers(), "name", "isObs", "team", "id"));
+        Assert.Equal("0:Terran B4141E Red 2|1:Zerg 0042FF Blue 2", Show(replay.getActualPlayers(), "race", "color", "sColor", "difficulty"));
+        Assert.Equal("1v1 1v1 Faster False EU 00ef0d4bab7db75247b8f080ff1a13e133fdc79d6a7fc1f1809bdde2264edc7b",
+            $"{replay.getTeamSize()} {replay.getRealTeamSize()} {replay.getGameSpeedText()} {replay.isGamePublic()} {replay.getRealm()} {replay.getMapHash()}");
+        Assert.Equal("0:1 Alice 0 20 gl hf|1:2 Bob 2 30 you too|2:1 Alice 0 81 This message is seventy characters long, so its length needs bit 0x08.",
+            Show(replay.getMessages(), "id", "name", "target", "time", "message"));
+        Assert.Equal("Alice", ((PhpArray)replay.getRecorder())["name"]);
+    }
+
+    [Fact]
+    public void ParseDetailsFileReadsTheDetailsBytes()
+    {
+        var replay = new SC2Replay(ScriptContext.CurrentContext, null);
+        replay.parseDetailsFile(new MPQFile(Data("sample")).readFile("replay.details"));
+        Assert.Equal("1:Alice 1234567 1 False|2:Bob 7654321 2 False", Show(replay.getPlayers(), "name", "uid", "uidIndex", "isComp"));
+        Assert.Equal(129290562000000000L, replay.getFiletime());
+    }
+
+    [Fact]
+    public void SlotsAndTeamsFollowTheAttributes()
+    {
+        Assert.Equal("1:Alice 1 1|3:Bob 3 2|4:Carol 4 0", Show(Read("open").getPlayers(), "name", "id", "team"));
+        Assert.Equal("0:Alice 1|1:Bob 2", Show(Read("custom").getActualPlayers(), "name", "team"));
+        var twoVsOne = Read("twovsone");
+        Assert.Equal("2v1", twoVsOne.getRealTeamSize());
+        Assert.Equal("1:Alice False 1|2:Bob False 2|3:Dave True 1|4:Carol False 0", Show(twoVsOne.getPlayers(), "name", "isComp", "team"));
+    }
+
+    [Fact]
+    public void RecorderIsTheOneHumanWithoutAJoinEntry()
+    {
+        Assert.Equal("Alice", ((PhpArray)Read("twovsone").getRecorder())["name"]);
+        Assert.Null(Read("norecorder").getRecorder());
+    }
 }

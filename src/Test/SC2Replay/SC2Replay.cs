@@ -98,10 +98,134 @@ public partial class SC2Replay
         return actual;
     }
 
-    public object parseDetailsFile(ScriptContext context, object @string) => null;
-    private object parseAttributesFile(ScriptContext context, object @string) => null;
-    public object parseInitDataFile(ScriptContext context, object @string) => null;
-    private object parseChatLog(ScriptContext context, object @string) => null;
+    // The players in slot order (id = position + 1), the map name and the game's date.
+    public object parseDetailsFile(ScriptContext context, object @string)
+    {
+        int numByte = 0;
+        var details = (PhpArray)MPQFile.parseSerializedData((byte[])@string, ref numByte);
+        var list = (PhpArray)details[0];
+        var players = new PhpArray();
+        for (int i = 0; i < list.Count; i++)
+        {
+            var p = (PhpArray)list[i];
+            var profile = (PhpArray)p[1];
+            var c = (PhpArray)p[3];
+            players[i + 1] = new PhpArray
+            {
+                ["name"] = Encoding.UTF8.GetString((byte[])p[0]), ["uid"] = profile[4], ["uidIndex"] = profile[2],
+                ["race"] = Encoding.UTF8.GetString((byte[])p[2]), ["color"] = $"{c[1]:X2}{c[2]:X2}{c[3]:X2}",
+                ["isComp"] = profile[4] is 0, ["isObs"] = false, ["team"] = 0, ["id"] = i + 1,
+            };
+        }
+        playersField.value = players;
+        mapNameField.value = Encoding.UTF8.GetString((byte[])details[1]);
+        gameFiletime = details[5];
+        gameCtime = (Convert.ToInt64(details[5]) - 116444736000000000) / 10000000;
+        return null;
+    }
+
+    // Moves the players to their slots and reads each one's settings and the game's.
+    private object parseAttributesFile(ScriptContext context, object @string)
+    {
+        byte[] s = (byte[])@string;
+        int numByte = Convert.ToInt32(build) >= 17326 ? 5 : 4;
+        var values = new Dictionary<(long, int), string>();
+        for (long count = MPQFile.readUInt32(s, ref numByte); count > 0; count--)
+        {
+            numByte += 4;
+            long id = MPQFile.readUInt32(s, ref numByte);
+            int slot = MPQFile.readByte(s, ref numByte);
+            values[(id, slot)] = Encoding.UTF8.GetString(MPQFile.readBytes(s, ref numByte, 4).Reverse().Where(b => b != 0).ToArray());
+        }
+        if (values.Count == 0) return null;
+        string value(long id, int slot = 0x10) => values.GetValueOrDefault((id, slot));
+
+        string teamSize = value(0x7D1);
+        long teamId = Array.IndexOf(new[] { "1v1", "2v2", "3v3", "4v4", "FFA" }, teamSize) + 0x7D2
+            + (value(0x7D0) == "Cust" && value(0x3E9) == "no" ? 0x10 : 0);
+        var details = (PhpArray)playersField.value;
+        var players = new PhpArray();
+        int next = 1;
+        for (int slot = 1; value(0x1F4, slot) is string kind; slot++)
+        {
+            if (kind == "Open" || details[next++] is not PhpArray p) continue;
+            int color = int.Parse(value(0xBBA, slot)[2..]);
+            p["id"] = slot;
+            p["isComp"] = kind == "Comp";
+            p["handicap"] = int.Parse(value(0xBBB, slot));
+            p["difficulty"] = Array.IndexOf(new[] { "VyEy", "Easy", "Medi", "Hard", "VyHd", "Insa" }, value(0xBBC, slot));
+            p["srace"] = value(0xBB9, slot);
+            p["colorIndex"] = color;
+            p["sColor"] = ((PhpArray)playerColors.value)[color];
+            p["team"] = value(teamId, slot) is string team ? int.Parse(team[1..]) : 0;
+            players[slot] = p;
+        }
+        var counts = players.Select(p => (int)((PhpArray)p.Value)["team"]).Where(t => t > 0)
+            .GroupBy(t => t).OrderBy(g => g.Key).Select(g => g.Count()).ToList();
+        realTeamSize = string.Join("v", counts.Concat(new[] { 0, 0 }).Take(Math.Max(2, counts.Count)));
+        playersField.value = players;
+        teamSizeField.value = teamSize;
+        gameSpeedField.value = Array.IndexOf(new[] { "Slor", "Slow", "Norm", "Fast", "Fasr" }, value(0xBB8));
+        gamePublic = value(0xBC1) != "Priv";
+        return null;
+    }
+
+    // Observers from the slot names; realm and map hash from the last cache handle.
+    public object parseInitDataFile(ScriptContext context, object @string)
+    {
+        byte[] s = (byte[])@string;
+        var players = (PhpArray)playersField.value;
+        var names = players.Select(p => ((PhpArray)p.Value)["name"]).ToList();
+        int numByte = 1;
+        for (int slot = 1; slot <= s[0]; slot++)
+        {
+            string name = Encoding.UTF8.GetString(MPQFile.readBytes(s, ref numByte, s[numByte++]));
+            numByte += 5;
+            if (name != "" && !names.Contains(name))
+                players[slot] = new PhpArray { ["name"] = name, ["isObs"] = true, ["id"] = slot, ["isComp"] = false, ["team"] = 0 };
+        }
+        numByte += 25;
+        numByte += s[numByte] + 685;
+        for (; numByte + 40 <= s.Length && Encoding.ASCII.GetString(s, numByte, 4) == "s2ma"; numByte += 40)
+        {
+            realm = Encoding.ASCII.GetString(s, numByte + 6, 2);
+            mapHash = Convert.ToHexStringLower(s, numByte + 8, 32);
+        }
+        return null;
+    }
+
+    // Frames since the previous entry: the low 2 bits of the first byte tell how many more bytes follow.
+    private static int readTimestamp(byte[] s, ref int numByte)
+    {
+        int first = MPQFile.readByte(s, ref numByte), frames = first >> 2;
+        for (int more = first & 3; more > 0; more--) frames = frames << 8 | MPQFile.readByte(s, ref numByte);
+        return frames;
+    }
+
+    // The chat messages, and the recorder: the one human player who has no 0x80 entry.
+    private object parseChatLog(ScriptContext context, object @string)
+    {
+        byte[] s = (byte[])@string;
+        var players = (PhpArray)playersField.value;
+        var joined = new List<object>();
+        for (int numByte = 0, frames = 0; numByte < s.Length;)
+        {
+            frames += readTimestamp(s, ref numByte);
+            int id = MPQFile.readByte(s, ref numByte) & 0x0F, opcode = MPQFile.readByte(s, ref numByte);
+            if (opcode == 0x80) joined.Add(id);
+            numByte += opcode == 0x80 ? 4 : opcode == 0x83 ? 8 : 0;
+            if ((opcode & 0x80) != 0) continue;
+            int length = MPQFile.readByte(s, ref numByte) + ((opcode & 0x08) != 0 ? 64 : 0) + ((opcode & 0x10) != 0 ? 128 : 0);
+            ((PhpArray)messages).Add(new PhpArray
+            {
+                ["id"] = id, ["name"] = (players[id] as PhpArray)?["name"], ["target"] = opcode & 3, ["time"] = frames / 16,
+                ["message"] = Encoding.UTF8.GetString(MPQFile.readBytes(s, ref numByte, length)),
+            });
+        }
+        var humans = players.Select(p => (PhpArray)p.Value).Where(p => p["isComp"] is false && !joined.Contains(p["id"])).ToList();
+        if (humans.Count == 1) recorderId = humans[0]["id"];
+        return null;
+    }
     private object readUnitTypeID(ScriptContext context, object @string, PhpReference numByte) => null;
     private object readUnitAbility(ScriptContext context, object @string) => null;
     private object parse0x01XBEvent(ScriptContext context, PhpReference @string, object playerId, object time, PhpReference numByte, PhpReference events) => null;
