@@ -50,7 +50,8 @@ public class SC2ReplayTests
         replay.setDebugNewline("<br />");
         replay.parseReplay(new MPQFile(Data("unknown")));
         Assert.Equal("Parsed replay.details.<br />Parsed replay.attributes.events.<br />Parsed replay.initData.<br />"
-            + "Error reading the replay.message.events file<br />Parsed replay.game.events.<br />", output.ToString());
+            + "Error reading the replay.message.events file<br />Unknown event: type 6, code 0x00, player 1, byte 66<br />"
+            + "Parsed replay.game.events.<br />", output.ToString());
     }
 
     [Fact]
@@ -91,5 +92,38 @@ public class SC2ReplayTests
     {
         Assert.Equal("Alice", ((PhpArray)Read("twovsone").getRecorder())["name"]);
         Assert.Null(Read("norecorder").getRecorder());
+    }
+
+    [Fact]
+    public void WalksAbilitiesUnitsAndWhoWon()
+    {
+        var replay = Read("sample");
+        Assert.Equal("0:1 5 526848|1:2 6 720896|2:1 95 526848", Show(replay.getEvents(), "p", "t", "a"));
+        var units = (PhpArray)replay.getUnits();
+        Assert.Equal("1036:11521 2 2|1040:11521 2 2", Show(units[1], "type", "firstSeen", "lastSeen"));
+        Assert.Equal("1312:27393 8 8", Show(units[2], "type", "firstSeen", "lastSeen"));
+        Assert.Equal(true, replay.isWinnerKnown());
+        Assert.Equal("0:Alice 1|1:Bob 0", Show(replay.getActualPlayers(), "name", "won"));
+    }
+
+    [Fact]
+    public void UnknownEventStopsTheWalk()
+    {
+        var replay = Read("unknown");
+        Assert.Equal("0:1 5 526848", Show(replay.getEvents(), "p", "t", "a"));
+        Assert.Equal(false, replay.isWinnerKnown());
+    }
+
+    [Fact]
+    public void WinnerFollowsWhoLeft()
+    {
+        Assert.Equal(false, Read("stay").isWinnerKnown());
+        Assert.Equal("0:Alice 1|1:Bob 0", Show(Read("bothleave").getActualPlayers(), "name", "won"));
+    }
+
+    [Fact]
+    public void UnitSelectedAgainKeepsItsFirstSeen()
+    {
+        Assert.Equal("1036:11521 2 96|1040:11521 2 2", Show(((PhpArray)Read("twice").getUnits())[1], "type", "firstSeen", "lastSeen"));
     }
 }

@@ -48,10 +48,101 @@ public partial class SC2Replay
                 case "replay.attributes.events": parseAttributesFile(context, s); break;
                 case "replay.initData": parseInitDataFile(context, s); break;
                 case "replay.message.events": parseChatLog(context, s); break;
+                case "replay.game.events": parseGameEvents(s); break;
             }
             debug(context, $"Parsed {name}.");
         }
         return true;
+
+        // Abilities, selected units and players leaving; who won when the walk reaches the end.
+        void parseGameEvents(byte[] s)
+        {
+            var @string = new PhpReference(s);
+            var numByte = new PhpReference(0);
+            var left = new List<int>();
+            for (int at = 0, frames = 0; at < s.Length;)
+            {
+                int start = at;
+                frames += readTimestamp(s, ref at);
+                int flags = MPQFile.readByte(s, ref at), type = flags >> 5, player = flags & 0x0F, global = flags & 0x10;
+                int code = MPQFile.readByte(s, ref at), low = code & 0x0F, skip = 0, time = frames / 16;
+                if (global != 0 && player > 0) skip = -1;
+                else if (type == 0) skip = (code == 5 ? global != 0 : player > 0 && code is 0x0B or 0x0C or 0x2B or 0x2C) ? 0 : -1;
+                else if (type == 1 && code == 0x09) left.Add(player);
+                else if (type == 1 && low == 0x0B && code <= 0x9B)
+                {
+                    numByte.value = at;
+                    parse0x01XBEvent(context, @string, player, time, numByte, eventsField);
+                    at = (int)numByte.value;
+                }
+                else if (type == 1 && low == 0x0C && code <= 0xAC)
+                {
+                    // Values after a deselection map of d bits; when d % 8 is k > 0 they are realigned across the raw bytes.
+                    at++;
+                    int d = MPQFile.readByte(s, ref at), k = d % 8, mask = (1 << k) - 1, i = 0;
+                    at += d / 8;
+                    var v = new byte[Math.Min(s.Length - at, 2042)]; // the longest the values can be: 2 counts, 255 types, 255 units
+                    for (int j = 0; j < v.Length; j++) v[j] = (byte)(s[at + j] & ~mask | (at + j + 1 < s.Length ? s[at + j + 1] & mask : 0));
+                    var types = new List<object>();
+                    for (int n = MPQFile.readByte(v, ref i); n > 0; n--)
+                    {
+                        numByte.value = i;
+                        object id = readUnitTypeID(context, v, numByte);
+                        i = (int)numByte.value;
+                        types.AddRange(Enumerable.Repeat(id, MPQFile.readByte(v, ref i)));
+                    }
+                    for (int u = 0, n = MPQFile.readByte(v, ref i); u < n; u++, i += 4)
+                    {
+                        var units = (PhpArray)((PhpArray)unitsDict)[player] ?? (PhpArray)(((PhpArray)unitsDict)[player] = new PhpArray());
+                        int id = v[i] << 8 | v[i + 1];
+                        if (units[id] is PhpArray unit) unit["lastSeen"] = time;
+                        else units[id] = new PhpArray { ["type"] = types.ElementAtOrDefault(u), ["firstSeen"] = time, ["lastSeen"] = time };
+                    }
+                    at += i + (k > 0 ? 1 : 0);
+                }
+                else if (type == 1 && low == 0x0D && code <= 0x9D)
+                {
+                    int b1 = MPQFile.readByte(s, ref at);
+                    if (b1 > 3) at += b1 / 8 + ((b1 & 4) == 0 ? 0 : (s[at] & 6) == 6 ? 2 : 1);
+                }
+                else if (type == 3 && low == 0x01)
+                {
+                    at += 3;
+                    int f = MPQFile.readByte(s, ref at), m = f & 0x70;
+                    if (m is 0x10 or 0x30 or 0x50) { f = s[++at]; at++; m = 0x20; }
+                    if (m == 0x20 && (f & 0x20) != 0) { f = s[++at]; at++; }
+                    if (m == 0x20 && (f & 0x40) != 0 || m == 0x40) at += 2;
+                }
+                else skip = (type, code) switch
+                {
+                    (1, >= 0x1F and <= 0x8F) when low == 0x0F => 17,
+                    (2, 0x06) or (3, 0x87) => 8,
+                    (2, 0x07) or (4, 0x18 or 0x87) or (5, 0x89) => 4,
+                    (3, 0x08) => 10,
+                    (3, 0x18) => 162,
+                    (4, 0x16) => 24,
+                    (4, 0xC6) => 16,
+                    (4, 0x1C or 0x3C) => 0,
+                    (4, _) when low == 0x02 => 2,
+                    _ => -1,
+                };
+                if (skip < 0)
+                {
+                    debug(context, $"Unknown event: type {type}, code 0x{code:X2}, player {player}, byte {start}");
+                    return;
+                }
+                at += skip;
+            }
+            // Players of a team who left are counted out, the recorder last; the one team with players left won,
+            // or, with none left, the team of the last one counted out.
+            var actual = ((PhpArray)getActualPlayers(context)).Select(p => (PhpArray)p.Value).ToList();
+            var gone = left.Where(id => actual.Any(p => p["id"].Equals(id))).OrderBy(id => recorderId.Equals(id)).ToList();
+            var teams = actual.Where(p => !gone.Contains((int)p["id"])).Select(p => p["team"]).Distinct().ToList();
+            if (teams.Count == 0 && gone.Count > 0) teams.Add(actual.First(p => p["id"].Equals(gone[^1]))["team"]);
+            if (teams.Count != 1) return;
+            winnerKnown = true;
+            foreach (var p in actual) p["won"] = p["team"].Equals(teams[0]) ? 1 : 0;
+        }
     }
 
     private object debug(ScriptContext context, object message)
@@ -226,7 +317,28 @@ public partial class SC2Replay
         if (humans.Count == 1) recorderId = humans[0]["id"];
         return null;
     }
-    private object readUnitTypeID(ScriptContext context, object @string, PhpReference numByte) => null;
-    private object readUnitAbility(ScriptContext context, object @string) => null;
-    private object parse0x01XBEvent(ScriptContext context, PhpReference @string, object playerId, object time, PhpReference numByte, PhpReference events) => null;
+    // A 3-byte unit type id, big-endian.
+    private object readUnitTypeID(ScriptContext context, object @string, PhpReference numByte)
+    {
+        int at = (int)numByte.value;
+        numByte.value = at + 3;
+        return MPQFile.readBytes((byte[])@string, ref at, 3).Aggregate(0, (id, b) => id << 8 | b);
+    }
+
+    // The ability code: bytes 4 to 6 of the event's 32, big-endian.
+    private object readUnitAbility(ScriptContext context, object @string)
+    {
+        var s = (byte[])@string;
+        return s[4] << 16 | s[5] << 8 | s[6];
+    }
+
+    private object parse0x01XBEvent(ScriptContext context, PhpReference @string, object playerId, object time, PhpReference numByte, PhpReference events)
+    {
+        int at = (int)numByte.value;
+        byte[] data = MPQFile.readBytes((byte[])@string.value, ref at, 32);
+        numByte.value = data[7] is 0x30 or 0x50 ? at + 1 : at;
+        object ability = readUnitAbility(context, data);
+        if ((int)ability != 0xFFFF0F) ((PhpArray)events.value).Add(new PhpArray { ["p"] = playerId, ["t"] = time, ["a"] = ability });
+        return null;
+    }
 }
