@@ -270,7 +270,8 @@ public partial class SC2Replay
         int numByte = 1;
         for (int slot = 1; slot <= s[0]; slot++)
         {
-            string name = Encoding.UTF8.GetString(MPQFile.readBytes(s, ref numByte, s[numByte++]));
+            int length = MPQFile.readByte(s, ref numByte);
+            string name = Encoding.UTF8.GetString(MPQFile.readBytes(s, ref numByte, length));
             numByte += 5;
             if (name != "" && !names.Contains(name))
                 players[slot] = new PhpArray { ["name"] = name, ["isObs"] = true, ["id"] = slot, ["isComp"] = false, ["team"] = 0 };
@@ -317,6 +318,7 @@ public partial class SC2Replay
         if (humans.Count == 1) recorderId = humans[0]["id"];
         return null;
     }
+
     // A 3-byte unit type id, big-endian.
     private object readUnitTypeID(ScriptContext context, object @string, PhpReference numByte)
     {
