@@ -177,7 +177,7 @@ public partial class SC2Replay : PHP.Core.PhpObject
 	{
 		__InitializeStaticFields(ScriptContext.CurrentContext);
 	}
-	private void InitializeInstanceFields(ScriptContext TMP244)
+	private void InitializeInstanceFields(ScriptContext context)
 	{
 		this.playersField = new PhpSmartReference();
 		this.mapNameField = new PhpSmartReference();
